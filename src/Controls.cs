@@ -174,8 +174,10 @@ public class Controls : MonoBehaviour {
 
 		soundMaster.PlaySoundEffect (16);
 
-		if (!paid)
+		if (!paid) {
 			adCount = 1;
+			spriteMaster.LockFlags ();
+		}
 	}
 
 	private void Update () {
@@ -183,9 +185,9 @@ public class Controls : MonoBehaviour {
 		// jumps and tilts. The offsets (1.366 forward, 1.255 goalie, 0.066 sideways) match the arm
 		// spots set in ResetPositions, for example 1.5 + 0.066 = 1.566.
 		trP1fa.position = trP1fb.position + trP1fb.up * 1.366f + trP1fb.right * 0.066f;
-		trP1ga.position = trP1gb.position + trP1gb.up * 1.255f + trP1fb.right * 0.066f;
-		trP2fa.position = trP2fb.position + trP2fb.up * 1.366f + trP1fb.right * -0.066f;
-		trP2ga.position = trP2gb.position + trP2gb.up * 1.255f + trP1fb.right * -0.066f;
+		trP1ga.position = trP1gb.position + trP1gb.up * 1.255f + trP1gb.right * 0.066f;
+		trP2fa.position = trP2fb.position + trP2fb.up * 1.366f + trP2fb.right * -0.066f;
+		trP2ga.position = trP2gb.position + trP2gb.up * 1.255f + trP2gb.right * -0.066f;
 	}
 
 	private void FixedUpdate () {

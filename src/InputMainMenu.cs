@@ -287,8 +287,14 @@ public class InputMainMenu : MonoBehaviour
                     {
                         if (hit.transform == tcFlag[j])
                         {
+                            // In the free version a locked flag opens PlzBuy and leaves the team.
+                            bool locked = !controls.paid && System.Array.IndexOf(spriteMaster.lockedFlag, tcFlag[j].GetComponent<SpriteRenderer>()) >= 0;
+                            if (locked)
+                            {
+                                plzBuy.SetActive(true);
+                            }
                             // Any value of editingTeam other than 1 edits P2.
-                            if (editingTeam == 1)
+                            else if (editingTeam == 1)
                             {
                                 p1Team = j;
                                 controls.ChangeMenuTeam(0, p1Team);
@@ -300,7 +306,7 @@ public class InputMainMenu : MonoBehaviour
                             }
                             soundMaster.PlaySoundEffect(3);
                             teamChooser.SetActive(false);
-                            mainMenu.SetActive(true);
+                            mainMenu.SetActive(!locked);
                         }
                     }
                 }
