@@ -15,10 +15,11 @@ public class Game : IDisposable
     private readonly StringWriter output = new StringWriter();
     private readonly Host host;
 
-    public Game(int width = 1280, int height = 720)
+    public Game(int width = 1280, int height = 720, bool paid = false)
     {
         Console.SetOut(output);
         host = new Host(width, height);
+        Get<Controls>("Game").paid = paid;
         Engine.Frame();
     }
 
@@ -35,6 +36,16 @@ public class Game : IDisposable
 
     public string Printed => output.ToString();
 
+    /// <summary>
+    /// Puts the puck past a goal line, below the bar, and waits out the face-off: side 1 scores
+    /// past x -4.1, side 2 past x 4.1.
+    /// </summary>
+    public void Score(int side, int goals)
+    {
+        for (int i = 0; i < goals; i++)
+            Run(side == 1 ? "puck -4.5 1" : "puck 4.5 1", "wait 2");
+    }
+
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public static string Sprite(string name) => Get<SpriteRenderer>(name).sprite.name;
@@ -42,6 +53,8 @@ public class Game : IDisposable
     public static bool Active(string name) => GameObject.Find(name) != null;
 
     public static Vector3 Position(string name) => GameObject.Find(name).transform.position;
+
+    public static float Angle(string name) => GameObject.Find(name).transform.rotation.eulerAngles.z;
 
     public void Dispose() => Console.SetOut(console);
 }
