@@ -82,10 +82,10 @@ public class Host
         panel = Add("TeamChooser", 0, 15, null).transform;
         sprites.flagSprites = Named<Sprite>("flag", 19);
         var flags = Enumerable.Range(0, 18).Select(j => Button("Flag" + j, (j < 10 ? -1 : 1) * (4.9f + (j % 2)), 17.6f - (j < 10 ? j : j - 10) / 2, panel)).ToArray();
-        foreach (var flag in flags)
+        for (int j = 0; j < flags.Length; j++)
         {
-            flag.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-            flag.sprite = sprites.flagSprites[Array.IndexOf(flags, flag)];
+            flags[j].GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+            flags[j].sprite = sprites.flagSprites[j];
         }
         mainMenu.tcFlag = flags.Select(f => f.transform).ToArray();
         sprites.lockedFlag = flags.Skip(10).ToArray();

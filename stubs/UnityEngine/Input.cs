@@ -90,7 +90,8 @@ namespace UnityEngine
         internal static void Clear()
         {
             held.Clear();
-            NextFrame();
+            pressed.Clear();
+            released.Clear();
             touchList.Clear();
         }
     }

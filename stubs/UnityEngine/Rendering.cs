@@ -1,5 +1,7 @@
 // Stand-in for Unity's engine: sprites, renderers, the orthographic camera and the screen. Nothing
 // is drawn; the host prints what the camera sees.
+using System.Linq;
+
 namespace UnityEngine
 {
     public class Sprite : Object
@@ -23,7 +25,7 @@ namespace UnityEngine
         /// <summary>
         /// The first camera of an active object in the loaded scene.
         /// </summary>
-        public static Camera main => System.Linq.Enumerable.FirstOrDefault(FindObjectsOfType<Camera>());
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
 
         private float UnitsPerPixel => 2 * orthographicSize / Screen.height;
 
