@@ -786,7 +786,8 @@ public class Controls : MonoBehaviour {
 		// For the next tournament match, the opponent slot is reloaded from wcOpponents at the new
 		// index, and both scores go back to 0.
 		if (scorer >= 3) {
-			spriteMaster.TeamSwitch (1, wcOpponents [curWCMatch]);
+			p2Team = wcOpponents [curWCMatch];
+			spriteMaster.TeamSwitch (1, p2Team);
 			p1Score = 0;
 			p2Score = 0;
 			spriteMaster.ScoreSwitch (0, 0);

@@ -41,7 +41,7 @@ public class Input0P : MonoBehaviour
     {
         // PC-only pause
         // ----------------------------------------
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             soundMaster.PlaySoundEffect(3);
             controls.PauseGame();

@@ -34,7 +34,7 @@ public class Input2P : MonoBehaviour
     {
         // PC-only pause
         // ----------------------------------------
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             soundMaster.PlaySoundEffect(3);
             controls.PauseGame();

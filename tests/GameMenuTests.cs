@@ -5,15 +5,18 @@ using Xunit;
 public class GameMenuTests
 {
     [Theory]
-    [InlineData("keydown escape")]
-    [InlineData("tap MenuBtn")]
-    public void PausingStopsTimeAndResumeGoesOn(string pause)
+    [InlineData("1P", "keydown escape")]
+    [InlineData("0P", "keydown escape")]
+    [InlineData("2P", "keydown escape")]
+    [InlineData("1P", "tap MenuBtn")]
+    public void PausingStopsTimeAndResumeGoesOn(string players, string pause)
     {
         using var game = new Game();
         var puck = Game.Get<Transform>("Puck");
-        game.Run("tap StartGameBtn", "wait 2.3");
+        game.Run("tap " + players, "tap StartGameBtn", "wait 2.3");
 
-        game.Run(pause, "keyup escape");
+        // A held Escape pauses once: resuming while it is still down does not pause again.
+        game.Run(pause);
         Assert.True(Game.Active("GameMenu"));
         Assert.Equal(0, Time.timeScale);
         var stopped = puck.position;
