@@ -24,7 +24,6 @@ public class Input1P : MonoBehaviour
     private float cpuWait;
     private float cpuDur;
     private int cpuStrategy;
-    private int rand;
 
     private RaycastHit2D hit;
 
@@ -160,8 +159,7 @@ public class Input1P : MonoBehaviour
         cpuFacingOff = true;
         // Half the time the opening wait is at least 1.1 seconds. Otherwise it can be as short as
         // 0.2 seconds.
-        rand = UnityEngine.Random.Range(0, 2);
-        if (rand == 0)
+        if (UnityEngine.Random.Range(0, 2) == 0)
         {
             cpuWait = UnityEngine.Random.Range(1.1f, 1.5f);
         }
